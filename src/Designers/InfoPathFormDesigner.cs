@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MinoTia.DocumentManagement.Designers;
-using Janus.Windows.UI.CommandBars;
 using System.Drawing;
 using MinoTia.DocumentManagement.InfoPath.Properties;
 using MinoTia.DocumentManagement.InfoPath;

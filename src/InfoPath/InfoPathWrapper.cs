@@ -28,6 +28,26 @@ namespace MinoTia.DocumentManagement.InfoPath
         }
 
         /// <summary>
+        /// Opens a new form from the template (.xsn) at the file name.
+        /// </summary>
+        public void New()
+        {
+            _app = new Application();
+            _doc = _app.XDocuments.NewFromSolution(_fileName);
+            _doc.OnSubmitRequest += doc_OnSubmitRequest;
+        }
+
+        /// <summary>
+        /// Opens the stored form's XML at the file name.
+        /// </summary>
+        public void Open()
+        {
+            _app = new Application();
+            _doc = _app.XDocuments.Open(_fileName);
+            _doc.OnSubmitRequest += doc_OnSubmitRequest;
+        }
+
+        /// <summary>
         /// The filled-in XML is kept as UTF-8 bytes before the editor quits, so Data stays readable
         /// once EditorClosed is raised.
         /// </summary>
