@@ -162,6 +162,9 @@ namespace MinoTia.DocumentManagement.Viewers
 				MemoryStream stream = new MemoryStream();
 				XPathDocument instData = new XPathDocument(fileName);
 				doc.Transform(instData.CreateNavigator(), null, (Stream)stream);
+				System.IO.File.Delete(fileName);
+				System.IO.File.Delete(templatePath);
+				Directory.Delete(extractPath, true);
 				// The stream is rewound so the browser reads the HTML from its start, not from the
 				// end left by Transform.
 				stream.Position = 0;
