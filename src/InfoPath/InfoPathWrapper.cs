@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Microsoft.Office.Interop.InfoPath;
-using Microsoft.Office.Interop.InfoPath.Xml;
 
 namespace MinoTia.DocumentManagement.InfoPath
 {
@@ -53,9 +52,7 @@ namespace MinoTia.DocumentManagement.InfoPath
         /// </summary>
         private void doc_OnSubmitRequest(DocReturnEvent pEvent)
         {
-            IXMLDOMDocument dom = pEvent.XDocument.DOM;
-            string xml = dom.xml;
-            _data = Encoding.UTF8.GetBytes(xml);
+            _data = Encoding.UTF8.GetBytes(pEvent.XDocument.DOM.xml);
             _doc = null;
             if (_app != null)
                 _app.Quit(true);
