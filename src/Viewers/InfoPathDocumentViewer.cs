@@ -157,11 +157,11 @@ namespace MinoTia.DocumentManagement.Viewers
 				ext.SetSingleFile(xslPath);
 				ext.ExtractFile(templatePath, extractPath);
 
-				XslTransform doc = new XslTransform();
-				doc.Load(extractPath + "\\" + xslPath);
+				XslTransform transform = new XslTransform();
+				transform.Load(extractPath + "\\" + xslPath);
 				MemoryStream stream = new MemoryStream();
 				XPathDocument instData = new XPathDocument(fileName);
-				doc.Transform(instData.CreateNavigator(), null, (Stream)stream);
+				transform.Transform(instData.CreateNavigator(), null, stream);
 				System.IO.File.Delete(fileName);
 				System.IO.File.Delete(templatePath);
 				Directory.Delete(extractPath, true);
