@@ -101,7 +101,7 @@ namespace MinoTia.DocumentManagement.Viewers
         Controls.IPreviewControl Preview { get; }
         bool CanHandleFile(IFile file);
         IFile GetFile();
-        void Initialize(ITemplate template, IFile file, DMContext data);
+        void Initialize(ITemplate template, IFile file, DMContext context);
         void New();
         void Open();
     }

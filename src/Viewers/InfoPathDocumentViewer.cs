@@ -266,11 +266,11 @@ namespace MinoTia.DocumentManagement.Viewers
 		/// <summary>
 		/// Must run before New, Open or Preview. New reads the template, and Open reads the file.
 		/// </summary>
-		public void Initialize(ITemplate template, IFile file, DMContext data)
+		public void Initialize(ITemplate template, IFile file, DMContext context)
 		{
 			_template = template;
 			_file = file;
-			_context = data;
+			_context = context;
 		}
 
 		public void ShowPrintPreview()
