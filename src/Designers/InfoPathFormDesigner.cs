@@ -45,9 +45,8 @@ namespace MinoTia.DocumentManagement.Designers
 
             template.Name = fileName;
             template.Data = data;
-            CV typeCode = new CV("CORRESPONDENCE", "SOFTINFO", null, null, null, null);
 
-            template.Properties["typeCode"] = typeCode;
+            template.Properties["typeCode"] = new CV("CORRESPONDENCE", "SOFTINFO", null, null, null, null);
             List<CV> sections = new List<CV>();
             // Every template gets exactly one section, "notSpecified".
             sections.Add(new CV("notSpecified", "SOFTINFO", null, null, null, null));
